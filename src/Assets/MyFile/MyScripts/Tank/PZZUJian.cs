@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.MyFile.MyScripts.Tank
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class PZZUJian
+    {
+    }
+}

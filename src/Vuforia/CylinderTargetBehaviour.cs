@@ -1,0 +1,9 @@
+namespace Vuforia
+{
+    /// <summary>
+    /// A MonoBehaviour that implements the CylinderTargetAbstractBehaviour.
+    /// </summary>
+    public class CylinderTargetBehaviour : CylinderTargetAbstractBehaviour
+    {        
+    }
+}
