@@ -23,6 +23,8 @@ public class Loading
 
     public static string TimePath;
     public static WWW wwws;
+    //服务器地址，启动时可以设置
+    public static string Server = "http://203.0.113.10";
 
     #region 外部调用方法
 
@@ -82,7 +84,7 @@ public class Loading
     {
         while (true)
         {
-            string url = "http://203.0.113.10/status/lianwang.php ";
+            string url = Server + "/status/lianwang.php ";
             wwws = new WWW(url);
             yield return wwws;
             yield return new WaitForSeconds(0.5f);
@@ -154,7 +156,7 @@ public class Loading
         {
             WWWForm wf = new WWWForm();
             wf.AddField("lasttime", BackTime());
-            WWW ss = new WWW(@"http://203.0.113.10/artanks/info.php", wf);
+            WWW ss = new WWW(Server + "/artanks/info.php", wf);
 
             yield return ss;
             string str = ss.text;
@@ -296,7 +298,7 @@ public class Loading
     public static IEnumerator WriteDownTime()
     {
         TimePath = Application.persistentDataPath + "/Time.txt";
-        WWW w = new WWW(@"http://203.0.113.10/artanks/time.php");
+        WWW w = new WWW(Server + "/artanks/time.php");
         yield return w;
         File.WriteAllText(TimePath, w.text);
     }
