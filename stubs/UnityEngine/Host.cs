@@ -58,8 +58,8 @@ namespace UnityEngine
             }) { IsBackground = true }.Start();
             while (!quitting)
             {
+                PacedFrame();
                 if (queue.TryTake(out var line)) Execute(line);
-                if (!quitting) PacedFrame();
             }
         }
 
