@@ -43,6 +43,7 @@ public class UIMessage : UI, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        ClickOpenURL(imageData);
     }
 
     public void ClickOpenURL(ImageData imageDat = null)

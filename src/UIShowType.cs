@@ -94,6 +94,7 @@ public class UIShowType : MonoBehaviour
 
     void CreatMessage(ImageData data, bool New = false)
     {
+        Instantiate(MessagePrefab, MessageParent).GetComponent<UIMessage>().GetData(data, New);
     }
 
     /// <param name="show"></param>

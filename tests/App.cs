@@ -57,10 +57,18 @@ public sealed class App : IDisposable
 
     public string File(params string[] path) => Path.Combine(new[] { Data }.Concat(path).ToArray());
 
+    public void StopServer()
+    {
+        if (server == null) return;
+        server.Kill(true);
+        server.WaitForExit();
+        server.Dispose();
+        server = null;
+    }
+
     public void Dispose()
     {
-        if (server != null && !server.HasExited) server.Kill(true);
-        server?.Dispose();
+        StopServer();
         try { Directory.Delete(Data, true); } catch (IOException) { }
     }
 }
