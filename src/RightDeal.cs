@@ -140,7 +140,9 @@ public class RightDeal : MonoBehaviour
             anim.Play("MessGOut");
             ButtomImage.sprite = CloseSpri;
             // Clearing and rebuilding on every open keeps DataList in step with
-            // Loading.TankDataDic; the count test is then true whenever any data exists.
+            // Loading.TankDataDic; the old entries under the list go too, so each tank is listed once.
+            foreach (var item in DataList)
+                Destroy(item.Value.gameObject);
             DataList.Clear();
 
             if (DataList.Count < Loading.TankDataDic.Count)

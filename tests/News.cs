@@ -14,7 +14,7 @@ public class News
         var first = App.Sections(app.Run("wait 1", "tree Canvas/StartUI/NewMessage", "click Canvas/StartUI/Menu/MessageButton/Button", "tree Canvas/MessagePancel"));
         Assert.Contains("NewMessage\n", first[2]);
         foreach (var text in new[] { "坦克的历史", "T-34坦克上线", "丘吉尔坦克上线", "雷诺FT17坦克上线", "身份证背面可以扫描出一个坦克" })
-            Assert.Contains($"      Back\n      Text \"{text}\"\n", first[4]);
+            Assert.Contains($"      Back\n      Text \"{text}\" color RGBA(1.000, 0.800, 0.000, 1.000)\n", first[4]);
         Assert.Equal("2026-12-05 10:00:00", System.IO.File.ReadAllText(app.File("Time.txt")));
         var saved = Directory.GetDirectories(app.File("News"));
         Assert.Equal(4, saved.Length);

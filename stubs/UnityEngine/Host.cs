@@ -192,9 +192,15 @@ namespace UnityEngine
             var g = t.gameObject;
             if (!g.activeInHierarchy) return;
             var line = new string(' ', depth * 2) + g.name;
+            if (g.layer != 0) line += " layer " + g.layer;
+            if (t.localPosition != Vector3.zero) line += " pos " + t.localPosition;
+            var r = t.localRotation;
+            if (Math.Abs(r.w) < 0.99999f) line += " rot " + r;
+            if (t.localScale != Vector3.one) line += " scale " + t.localScale;
             foreach (var c in g.components)
             {
                 if (c is Text tx) line += $" \"{tx.text}\"";
+                if (c is Graphic gr && gr.color != Color.white) line += " color " + gr.color;
                 if (c is Button b && !b.interactable) line += " [not interactable]";
                 if (c is Animation a && a.playing != null) line += $" [plays {a.playing}]";
                 if (c is Image im && !im.enabled) line += " [image hidden]";

@@ -86,6 +86,10 @@ namespace UnityEngine
         public static Color red => new Color(1, 0, 0, 1);
         public static Color white => new Color(1, 1, 1, 1);
         public static Color black => new Color(0, 0, 0, 1);
+        public static bool operator ==(Color a, Color b) => a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
+        public static bool operator !=(Color a, Color b) => !(a == b);
+        public override bool Equals(object o) => o is Color c && this == c;
+        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
         public static implicit operator Color32(Color c) => new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
         static byte B(float f) => (byte)Math.Round(Math.Clamp(f, 0, 1) * 255);
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
