@@ -20,14 +20,20 @@ public static class Program
         Console.OutputEncoding = System.Text.Encoding.UTF8;
         Application.persistentDataPath = Environment.GetEnvironmentVariable("TANK_DATA") ?? Application.persistentDataPath;
         Loading.Server = Environment.GetEnvironmentVariable("TANK_SERVER") ?? "http://127.0.0.1:8080";
+        Register();
+        Host.Build("MainScene");
+        Host.Run(Console.In);
+    }
+
+    /// <summary>Registers the tank prefabs and the two scenes, as the player's build holds them.</summary>
+    public static void Register()
+    {
         var prefabs = new GameObject("TankPrefabs");
         prefabs.SetActive(false);
         UnityEngine.Object.DontDestroyOnLoad(prefabs);
         foreach (var data in Resources.Load<MyData>("数据").ddata) Host.RegisterPrefab(Tank(data.AbName, prefabs.transform));
         Host.RegisterScene("MainScene", MainScene);
         Host.RegisterScene("ARSence", ARSence);
-        Host.Build("MainScene");
-        Host.Run(Console.In);
     }
 
     // ---- building helpers ----

@@ -241,7 +241,7 @@ namespace UnityEngine
         }
         public void Stop()
         {
-            if (isPlaying) Debug.Print($"[sound] {name}: stop {clip.name}");
+            if (playing) Debug.Print($"[sound] {name}: stop");
             playing = false;
         }
         public void Pause()

@@ -11,7 +11,11 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
+        public static float timeScale
+        {
+            get => scale;
+            set { if (scale != value) Debug.Print("[time] scale " + value); scale = Math.Max(0, value); }
+        }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
