@@ -344,7 +344,7 @@ public static class Program
         {
             Tingdun = 1, TingdunTime = 1,
             MeshRenderer = new List<MeshRenderer>(),
-            SkinnedMeshRenderer = new List<SkinnedMeshRenderer> { change.Tankemas2[i].Mata[0].GetComponent<SkinnedMeshRenderer>() },
+            SkinnedMeshRenderer = new List<SkinnedMeshRenderer> { change.Tankemas[i].Mata[0].GetComponent<SkinnedMeshRenderer>() },
         }).ToList();
         return root;
     }

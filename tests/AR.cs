@@ -84,7 +84,7 @@ public class AR
 
     // ---- rules ----
 
-    static string Printed(Action act)
+    internal static string Printed(Action act)
     {
         var old = Console.Out;
         var w = new StringWriter();
@@ -93,25 +93,34 @@ public class AR
         return w.ToString();
     }
 
-    static GameObject Root(string name) =>
+    internal static GameObject Root(string name) =>
         ((List<GameObject>)typeof(Host).GetField("roots", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))
             .Last(g => g.name == name && g);
 
-    [Fact]
-    public void ScanRules_ValidationBranchesAndWhenAFindCounts()
+    /// <summary>The AR scene built in this process, scanning on, with these tanks downloaded.</summary>
+    internal static void Scene(params (string name, int id)[] downloaded)
     {
         var dir = Directory.CreateTempSubdirectory("ar").FullName;
         Application.persistentDataPath = dir;
-        Directory.CreateDirectory(Path.Combine(dir, "AB", "QiuJiErPath"));
-        System.IO.File.WriteAllText(Path.Combine(dir, "AB", "QiuJiErPath", "QiuJiEr.tag"), "QiuJiEr\n");
         Program.Register();
         Loading.LoadTanKeData();
         Loading.TankLocalDic.Clear();
-        Loading.TankLocalDic[2] = Loading.BackData(2);
+        foreach (var (name, id) in downloaded)
+        {
+            Directory.CreateDirectory(Path.Combine(dir, "AB", name + "Path"));
+            System.IO.File.WriteAllText(Path.Combine(dir, "AB", name + "Path", name + ".tag"), name + "\n");
+            Loading.TankLocalDic[id] = Loading.BackData(id);
+        }
         HeiBanData.Data.SaoMiao = true;
         SceneManager.LoadSceneAsync("ARSence");
         for (int i = 0; i < 6; i++) Host.Frame();
         Assert.Equal("ARSence", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void ScanRules_ValidationBranchesAndWhenAFindCounts()
+    {
+        Scene(("QiuJiEr", 2));
         var tm = TankManager.instance;
 
         var qiu = Root("ImageTarget QiuJiEr");

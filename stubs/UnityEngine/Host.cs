@@ -204,6 +204,10 @@ namespace UnityEngine
                 if (c is Button b && !b.interactable) line += " [not interactable]";
                 if (c is Animation a && a.playing != null) line += $" [plays {a.playing}]";
                 if (c is Image im && !im.enabled) line += " [image hidden]";
+                if (c is Collider cl && !cl.enabled) line += " [collider off]";
+                if (c is Renderer rd)
+                    foreach (var m in rd.sharedMaterials.Where(m => m != null && m.colors.Count + m.textures.Count > 0))
+                        line += " [" + string.Join(", ", m.colors.Select(p => $"{p.Key} {p.Value}").Concat(m.textures.Select(p => $"{p.Key} {p.Value?.name}")).OrderBy(x => x)) + "]";
             }
             Debug.Print(line);
             foreach (var ch in t.children.ToList()) Tree(ch, depth + 1);
