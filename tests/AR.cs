@@ -7,21 +7,10 @@ using Xunit;
 /// <summary>The AR scene: scanning, move and fire, the debug keys.</summary>
 public class AR
 {
-    internal static App Downloaded(params string[] tanks)
-    {
-        var app = new App();
-        foreach (var t in tanks)
-        {
-            Directory.CreateDirectory(app.File("AB", t + "Path"));
-            System.IO.File.WriteAllText(app.File("AB", t + "Path", t + ".tag"), t + "\n");
-        }
-        return app;
-    }
-
     [Fact]
     public void Scan_ShowsADownloadedTank_OffersTheOthersForDownload()
     {
-        using var app = Downloaded("QiuJiEr");
+        using var app = App.Downloaded("QiuJiEr");
         var o = App.Sections(app.Run("wait 1", "click Canvas/StartUI/Menu/ARButton/Button", "wait 0.2", "found QiuJiEr", "tree ImageTarget QiuJiEr",
             "wait 1", "found QiuJiEr", "tree ImageTarget QiuJiEr", "tree Canvas/ARUI", "tree Canvas/EnterPanel",
             "lost QiuJiEr", "tree ImageTarget QiuJiEr", "tree Canvas/ARUI", "found QiuJiEr", "tree ImageTarget QiuJiEr", "lost QiuJiEr",
@@ -48,7 +37,7 @@ public class AR
     [Fact]
     public void MoveAndFire_RunTheAnimationsEffectsAndSounds()
     {
-        using var app = Downloaded("QiuJiEr");
+        using var app = App.Downloaded("QiuJiEr");
         const string tank = "ImageTarget QiuJiEr/QiuJiEr(Clone)";
         var o = App.Sections(app.Run("click Canvas/StartUI/Menu/ARButton/Button", "wait 1.2", "found QiuJiEr",
             "click Canvas/EnterPanel/Move/Button", "tree " + tank, "wait 3.5", "click Canvas/EnterPanel/Fire/Button",
@@ -72,7 +61,7 @@ public class AR
     [Fact]
     public void DebugKeys_DriveTheCameraTimeAndShell_AndTheCubeFollowsADrag()
     {
-        using var app = Downloaded("QiuJiEr");
+        using var app = App.Downloaded("QiuJiEr");
         var o = App.Sections(app.Run("click Canvas/StartUI/Menu/ARButton/Button", "wait 1.2", "found QiuJiEr",
             "key K", "key G", "key T", "key A", "drag DragCube 1200 540", "tree DragCube"));
         Assert.Contains("[camera] init CAMERA_DEFAULT\n[camera] started\n", o[4]);
@@ -83,15 +72,6 @@ public class AR
     }
 
     // ---- rules ----
-
-    internal static string Printed(Action act)
-    {
-        var old = Console.Out;
-        var w = new StringWriter();
-        Console.SetOut(w);
-        try { act(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
 
     internal static GameObject Root(string name) =>
         ((List<GameObject>)typeof(Host).GetField("roots", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))
@@ -136,7 +116,7 @@ public class AR
         tracker.SetStatus(TrackableBehaviour.Status.EXTENDED_TRACKED);
         Assert.False(handler.CanFind);
         Assert.True(tm.AllGO.ContainsKey(2));
-        Assert.DoesNotContain("1111", Printed(() => tracker.SetStatus(TrackableBehaviour.Status.TRACKED)));
+        Assert.DoesNotContain("1111", App.Printed(() => tracker.SetStatus(TrackableBehaviour.Status.TRACKED)));
         tracker.SetStatus(TrackableBehaviour.Status.NOT_FOUND);
         Assert.True(handler.CanFind);
 
@@ -155,7 +135,7 @@ public class AR
 
         var unknown = Root("ImageTarget Mark").GetComponent<ARTarget>();
         unknown.ModelId = 99;
-        Assert.Contains("数据有误", Printed(unknown.ValidationModel));
+        Assert.Contains("数据有误", App.Printed(unknown.ValidationModel));
         Assert.False(tm.HasModel.ContainsKey(99) || SureDownUI.instance.SurePancel.activeSelf);
         Loading.TankLocalDic.Clear();
         HeiBanData.Data.SaoMiao = false;

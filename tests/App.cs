@@ -52,6 +52,28 @@ public sealed class App : IDisposable
         return output.Result;
     }
 
+    /// <summary>An app whose data folder holds these tanks' packages, as a download leaves them.</summary>
+    public static App Downloaded(params string[] tanks)
+    {
+        var app = new App();
+        foreach (var t in tanks)
+        {
+            Directory.CreateDirectory(app.File("AB", t + "Path"));
+            System.IO.File.WriteAllText(app.File("AB", t + "Path", t + ".tag"), t + "\n");
+        }
+        return app;
+    }
+
+    /// <summary>What an in-process call prints.</summary>
+    public static string Printed(Action act)
+    {
+        var old = Console.Out;
+        var w = new StringWriter();
+        Console.SetOut(w);
+        try { act(); } finally { Console.SetOut(old); }
+        return w.ToString();
+    }
+
     /// <summary>What each command printed, the command's own line first; [0] is what came before the first.</summary>
     public static string[] Sections(string output) => System.Text.RegularExpressions.Regex.Split(output, "(?m)^> ");
 

@@ -11,7 +11,7 @@ public class Assembly
     [Fact]
     public void Assembly_SnapsPartsInPlace_ThenShowsTheWholeTank_ResetStartsOver()
     {
-        using var app = AR.Downloaded("T34");
+        using var app = App.Downloaded("T34");
         var commands = new List<string> { "click Canvas/StartUI/Menu/ARButton/Button", "wait 1.2", "found T34", "click Canvas/EnterPanel/Zuzhuang", "tree " + T34,
             $"drag {T34}/T34_cheshen 100 100", $"tree {T34}/T34_cheshen" };
         commands.AddRange(Parts.Select(p => $"drag {T34}/{p} 960 540"));
@@ -33,7 +33,7 @@ public class Assembly
     [Fact]
     public void SkinChange_CyclesTheInnerPartsThroughThreeSkins()
     {
-        using var app = AR.Downloaded("T34");
+        using var app = App.Downloaded("T34");
         var commands = new List<string> { "click Canvas/StartUI/Menu/ARButton/Button", "wait 1.2", "found T34", "click Canvas/EnterPanel/Zuzhuang" };
         commands.AddRange(Parts.Select(p => $"drag {T34}/{p} 960 540"));
         for (int i = 0; i < 3; i++) commands.AddRange(new[] { "click Canvas/EnterPanel/Huangzhuang", $"tree {T34}/Inner3" });
@@ -46,7 +46,7 @@ public class Assembly
     [Fact]
     public void Narration_PlaysOnce_BlinksEachSegmentsParts_AndRestartsFromTheFirst()
     {
-        using var app = AR.Downloaded("QiuJiEr");
+        using var app = App.Downloaded("QiuJiEr");
         var o = App.Sections(app.Run("click Canvas/StartUI/Menu/ARButton/Button", "wait 1.2", "found QiuJiEr", "click Canvas/EnterPanel/YinPin",
             "wait 1.1", $"tree {Qiu}/Outer0", "wait 1", $"tree {Qiu}/Outer1", "wait 3", $"tree {Qiu}/Outer0", $"tree {Qiu}/Outer1",
             "click Canvas/EnterPanel/YinPin", "wait 1.5", "click Canvas/EnterPanel/YinPin", "wait 0.7", $"tree {Qiu}/Outer1"));
@@ -64,7 +64,7 @@ public class Assembly
     [Fact]
     public void PartsPanel_CountsPartsDroppedOnTheModel_AndClosesAtTheSeventh()
     {
-        using var app = AR.Downloaded("QiuJiEr");
+        using var app = App.Downloaded("QiuJiEr");
         var commands = new List<string> { "click Canvas/StartUI/Menu/ARButton/Button", "wait 1.2", "found QiuJiEr", "click Canvas/PZButton", "tree Canvas/PZUI",
             "drag Canvas/PZUI/Scroll/0 100 100", "tree Canvas/PZUI/Icon", "tree " + Qiu, "drag Canvas/PZUI/Scroll/0 960 540", $"tree {Qiu}/Outer0",
             "drag Canvas/PZUI/Scroll/0 960 540" };

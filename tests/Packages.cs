@@ -7,17 +7,6 @@ using Xunit;
 /// <summary>Tank packages and the virtual view: list, download, unpack, delete, view, touch, compare.</summary>
 public class Packages
 {
-    static App Downloaded(params string[] tanks)
-    {
-        var app = new App();
-        foreach (var t in tanks)
-        {
-            Directory.CreateDirectory(app.File("AB", t + "Path"));
-            System.IO.File.WriteAllText(app.File("AB", t + "Path", t + ".tag"), t + "\n");
-        }
-        return app;
-    }
-
     static string[] Entries(string tree) => tree.Split("\n  FileEntry(Clone)").Skip(1).ToArray();
 
     static int Red(string entry, string bar) =>
@@ -32,7 +21,7 @@ public class Packages
     [Fact]
     public void TankList_ShowsEveryTankWithRatings_DownloadedFirstAndUnlocked()
     {
-        using var app = Downloaded("QiuJiEr");
+        using var app = App.Downloaded("QiuJiEr");
         var entries = Entries(App.Sections(app.Run("click Canvas/StartUI/Menu/FileButton/Button", "tree Canvas/FilePancel/Content"))[2]);
         Assert.Equal(8, entries.Length);
         Assert.Contains("Name \"丘吉尔坦克\"", entries[0]);
@@ -66,7 +55,7 @@ public class Packages
     [Fact]
     public void Delete_RemovesThePackageAndItsEntry_CancelKeepsIt()
     {
-        using var app = Downloaded("T34");
+        using var app = App.Downloaded("T34");
         var o = App.Sections(app.Run("click Canvas/StartUI/Menu/FileButton/Button",
             "click Canvas/FilePancel/Content/0/Delete", "tree Canvas/DeleteUI", "click Canvas/DeleteUI/Panel/Cancel", "tree Canvas/FilePancel/Content/0/Name",
             "click Canvas/FilePancel/Content/0/Delete", "click Canvas/DeleteUI/Panel/Delete", "tree Canvas/FilePancel/Content",
@@ -84,7 +73,7 @@ public class Packages
     [Fact]
     public void View_ShowsTheModel_BackHidesIt_BrowsingAgainShowsTheSameOne()
     {
-        using var app = Downloaded("T34");
+        using var app = App.Downloaded("T34");
         var o = App.Sections(app.Run("click Canvas/StartUI/Menu/FileButton/Button", "click Canvas/FilePancel/Content/0/Browse", "wait 0.2",
             "tree ModelRoot", "tree Canvas/StartUI", "tree Canvas/SenceUI/EnterPanel/Info",
             "click Canvas/SenceUI/EnterPanel/Back", "tree ModelRoot", "tree Canvas/StartUI/Menu/ARButton",
@@ -101,7 +90,7 @@ public class Packages
     [Fact]
     public void Touch_SpinsTheModel_ASwipeTurnsIt_APinchScalesItWithinLimits()
     {
-        using var app = Downloaded("T34");
+        using var app = App.Downloaded("T34");
         var o = App.Sections(app.Run("click Canvas/StartUI/Menu/FileButton/Button", "click Canvas/FilePancel/Content/0/Browse", "wait 0.2",
             "tree ModelRoot/T34(Clone)", "wait 0.5", "tree ModelRoot/T34(Clone)",
             "touch 500,500", "touch 700,500", "tree ModelRoot/T34(Clone)", "wait 0.5", "tree ModelRoot/T34(Clone)", "release",
@@ -115,7 +104,7 @@ public class Packages
     [Fact]
     public void Comparison_ListsEachTankOnce_AndPutsTheChosenOneOnTheRight()
     {
-        using var app = Downloaded("T34");
+        using var app = App.Downloaded("T34");
         var o = App.Sections(app.Run("click Canvas/StartUI/Menu/FileButton/Button", "click Canvas/FilePancel/Content/0/Browse", "wait 0.2",
             "click Canvas/SenceUI/RightDeal/ControlButton", "tree Canvas/SenceUI/RightDeal", "tree Canvas/SenceUI/Radar/LeftArea",
             "click Canvas/SenceUI/RightDeal/List/1", "tree Canvas/SenceUI/RightDeal/RightName", "tree Canvas/SenceUI/Radar/RightArea",

@@ -6,15 +6,6 @@ using Xunit;
 /// <summary>Jobs that need no scene: the project's classes on the engine stand-in, in this process.</summary>
 public class Scripts
 {
-    static string Printed(Action act)
-    {
-        var old = Console.Out;
-        var w = new StringWriter();
-        Console.SetOut(w);
-        try { act(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
-
     static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
 
     class Probe : EventDispatch { public bool Has(string name) => dicEvents.ContainsKey(name); }
@@ -48,7 +39,7 @@ public class Scripts
         var clip = AudioClip.Create("boom", 8000, 1, 8000, false);
         var speaker = new GameObject("Speaker");
         am.SetPitchRange(1.2f, 1.2f);
-        var shots = Printed(() =>
+        var shots = App.Printed(() =>
         {
             am.Play(clip);
             am.Play("dianji");
@@ -78,7 +69,7 @@ public class Scripts
         Assert.True(bgm.isPlaying);
         am.StopBGM();
         Assert.False(bgm.isPlaying);
-        Assert.Contains("Warning: 当前没有在播放BGM!", Printed(() => am.StopBGM()));
+        Assert.Contains("Warning: 当前没有在播放BGM!", App.Printed(() => am.StopBGM()));
         am.PlayBGM(clip, 0.6f);
         Assert.Equal(0.6f, bgm.volume);
         am.StopBGM(true);
@@ -123,10 +114,10 @@ public class Scripts
 
         var press = new GameObject("Long").AddComponent<OnImage>();
         press.Ping = 0.5f;
-        var log = Printed(() => { press.OnPointerDown(null); Frames(40); press.OnPointerUp(null); });
+        var log = App.Printed(() => { press.OnPointerDown(null); Frames(40); press.OnPointerUp(null); });
         Assert.Equal(1, log.Split('\n').Count(l => l.Trim() == "长按"));
         Assert.DoesNotContain("抬起", log);
-        log = Printed(() => { press.OnPointerDown(null); Frames(10); press.OnPointerUp(null); Frames(40); });
+        log = App.Printed(() => { press.OnPointerDown(null); Frames(10); press.OnPointerUp(null); Frames(40); });
         Assert.Contains("抬起", log);
         Assert.DoesNotContain("长按", log);
 

@@ -293,7 +293,6 @@ namespace UnityEngine
                 return typeof(Resources).GetMethod(nameof(Load)).MakeGenericMethod(type).Invoke(null, new object[] { e.GetString() });
             if (type == typeof(string)) return e.GetString();
             if (type == typeof(bool)) return e.GetBoolean();
-            if (type.IsEnum) return Enum.Parse(type, e.GetString());
             if (type.IsPrimitive) return Convert.ChangeType(e.GetDouble(), type);
             if (type.IsArray)
             {

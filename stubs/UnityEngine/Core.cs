@@ -64,7 +64,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -127,7 +126,6 @@ namespace UnityEngine
             }
         }
         public Vector3 forward => rotation * Vector3.forward;
-        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)

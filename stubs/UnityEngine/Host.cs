@@ -31,7 +31,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static (string name, AsyncOperation op, int frames)? loading;
         static readonly Stopwatch clock = Stopwatch.StartNew();
-        static long paced;
+        static double paced;
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
         public static void RegisterPrefab(GameObject prefab) => prefabs[prefab.name] = prefab;
@@ -66,8 +66,8 @@ namespace UnityEngine
         static void PacedFrame()
         {
             Frame();
-            paced = Math.Max(paced + 1000 / 60, clock.ElapsedMilliseconds - 100);
-            long rest = paced - clock.ElapsedMilliseconds;
+            paced = Math.Max(paced + 1000.0 / 60, clock.ElapsedMilliseconds - 100);
+            long rest = (long)paced - clock.ElapsedMilliseconds;
             if (rest > 0) Thread.Sleep((int)rest);
         }
 

@@ -41,7 +41,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    /// <summary>The transfer under WWW: a GET, or a POST of form fields; a file path is read from disk.</summary>
+    /// <summary>The transfer under WWW: a GET, or a POST of form fields.</summary>
     public class UnityWebRequest
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
@@ -57,11 +57,6 @@ namespace UnityEngine.Networking
             {
                 try
                 {
-                    if (!url.StartsWith("http://") && !url.StartsWith("https://"))
-                    {
-                        data = File.ReadAllBytes(url.StartsWith("file://") ? url.Substring(7) : url);
-                        return;
-                    }
                     using var response = form == null ? await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead)
                         : await client.PostAsync(url, new FormUrlEncodedContent(form));
                     long total = response.Content.Headers.ContentLength ?? 0;
