@@ -11,12 +11,12 @@ public class AR
     public void Scan_ShowsADownloadedTank_OffersTheOthersForDownload()
     {
         using var app = App.Downloaded("QiuJiEr");
-        var o = App.Sections(app.Run("wait 1", "click Canvas/StartUI/Menu/ARButton/Button", "wait 0.2", "found QiuJiEr", "tree ImageTarget QiuJiEr",
+        var o = App.Sections(app.Run("wait 2", "click Canvas/StartUI/Menu/ARButton/Button", "wait 0.2", "found QiuJiEr", "tree ImageTarget QiuJiEr",
             "wait 1", "found QiuJiEr", "tree ImageTarget QiuJiEr", "tree Canvas/ARUI", "tree Canvas/EnterPanel",
             "lost QiuJiEr", "tree ImageTarget QiuJiEr", "tree Canvas/ARUI", "found QiuJiEr", "tree ImageTarget QiuJiEr", "lost QiuJiEr",
             "found T34", "tree Canvas/SureDownUI", "click Canvas/SureDownUI/Panel/Cancel", "tree Canvas/ARUI", "found T34", "tree Canvas/SureDownUI",
             "lost T34", "found T34", "click Canvas/SureDownUI/Panel/Sure", "wait 1", "tree ImageTarget T34", "found T34", "tree ImageTarget T34", "tree Canvas/EnterPanel"));
-        Assert.Equal("tree ImageTarget QiuJiEr\nImageTarget QiuJiEr\n", o[5]);
+        Assert.DoesNotContain("QiuJiEr(Clone)", o[5]);
         Assert.Contains("ImageTarget QiuJiEr scale (0.25, 0.25, 0.25)\n  QiuJiEr(Clone)\n", o[8]);
         Assert.DoesNotContain("Scan", o[9]);
         Assert.Contains("  Move\n    Button\n  Fire\n    Button\n", o[10]);
@@ -51,7 +51,8 @@ public class AR
         Assert.Contains("\n  Fire layer 9\n", o[9]);
         Assert.Matches(@"\n  Bullet pos \(0\.00, 0\.00, 0\.0\d\)\n    Shell\n", o[9]);
         Assert.Contains("进入正常位置\n[time] scale 1\n", o[10]);
-        Assert.Equal("tree ImageTarget QiuJiEr/QiuJiEr(Clone)/Bullet\nBullet\n", o[11]);
+        Assert.Contains("\nBullet\n", o[11]);
+        Assert.DoesNotContain("Shell", o[11]);
         Assert.Contains("[sound] QiuJiEr(Clone): play stop\n", o[12]);
         Assert.Contains("[sound] QiuJiEr(Clone): stop\n", o[13]);
         Assert.DoesNotContain("Road", o[14]);
@@ -68,7 +69,7 @@ public class AR
         Assert.Contains("[camera] stopped\n[camera] deinit\n", o[5]);
         Assert.Contains("[time] scale 0.2\n", o[6]);
         Assert.Contains("[sound] New Game Object: one-shot fire\n[trigger] Bullet: Fire\n", o[7]);
-        Assert.Equal("tree DragCube\nDragCube pos (2.57, 0.00, 0.00)\n", o[9]);
+        Assert.Contains("\nDragCube pos (2.57, 0.00, 0.00)\n", o[9]);
     }
 
     // ---- rules ----

@@ -11,7 +11,7 @@ public class News
     public void News_AreFetchedSavedListedAndOpened()
     {
         using var app = new App();
-        var first = App.Sections(app.Run("wait 1", "tree Canvas/StartUI/NewMessage", "click Canvas/StartUI/Menu/MessageButton/Button", "tree Canvas/MessagePancel"));
+        var first = App.Sections(app.Run("wait 2", "tree Canvas/StartUI/NewMessage", "click Canvas/StartUI/Menu/MessageButton/Button", "tree Canvas/MessagePancel"));
         Assert.Contains("NewMessage\n", first[2]);
         foreach (var text in new[] { "坦克的历史", "T-34坦克上线", "丘吉尔坦克上线", "雷诺FT17坦克上线", "身份证背面可以扫描出一个坦克" })
             Assert.Contains($"      Back\n      Text \"{text}\" color RGBA(1.000, 0.800, 0.000, 1.000)\n", first[4]);

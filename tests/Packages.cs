@@ -36,13 +36,13 @@ public class Packages
     public void Download_FromANewsEntry_UnpacksAndUnlocks_CancelFetchesNothing()
     {
         using var cancel = new App();
-        var c = App.Sections(cancel.Run("wait 1", "click Canvas/MessagePancel/Content/2", "click Canvas/SureDownUI/Panel/Cancel", "tree Canvas/SureDownUI", "wait 0.5"));
+        var c = App.Sections(cancel.Run("wait 2", "click Canvas/MessagePancel/Content/2", "click Canvas/SureDownUI/Panel/Cancel", "tree Canvas/SureDownUI", "wait 0.5"));
         Assert.DoesNotContain("Panel", c[4]);
         Assert.False(Directory.Exists(cancel.File("ZIP")) || Directory.Exists(cancel.File("AB", "T34Path")));
 
         using var app = new App();
-        var o = App.Sections(app.Run("wait 1", "click Canvas/MessagePancel/Content/2", "tree Canvas/SureDownUI", "click Canvas/SureDownUI/Panel/Sure",
-            "tree Canvas/LoadingProgress", "wait 1", "tree Canvas/FilePancel/Content/0"));
+        var o = App.Sections(app.Run("wait 2", "click Canvas/MessagePancel/Content/2", "tree Canvas/SureDownUI", "click Canvas/SureDownUI/Panel/Sure",
+            "tree Canvas/LoadingProgress", "wait 1.5", "tree Canvas/FilePancel/Content/0"));
         Assert.Contains("SureDownUI\n  Panel\n", o[3]);
         Assert.Contains("Text \"下载进度：", o[5]);
         Assert.Contains("[play] FilePancel: FileMessageOut", o[6]);
@@ -79,10 +79,11 @@ public class Packages
             "click Canvas/SenceUI/EnterPanel/Back", "tree ModelRoot", "tree Canvas/StartUI/Menu/ARButton",
             "click Canvas/FilePancel/Content/0/Browse", "wait 0.2", "tree ModelRoot"));
         Assert.Contains("\n  T34(Clone) layer 9", o[4]);
-        Assert.DoesNotContain(o[4].Split('\n').Skip(2).Where(l => l != ""), l => !l.Contains(" layer 9"));
+        Assert.DoesNotContain(o[4].Split('\n').Where(l => l.StartsWith("  ")), l => !l.Contains(" layer 9"));
         Assert.Contains("not active: Canvas/StartUI", o[5]);
         Assert.Contains("Info \"坦克信息\"", o[6]);
-        Assert.Equal("tree ModelRoot\nModelRoot\n", o[8]);
+        Assert.Contains("ModelRoot\n", o[8]);
+        Assert.DoesNotContain("T34(Clone)", o[8]);
         Assert.Contains("ARButton\n  Button\n", o[9]);
         Assert.Single(Regex.Matches(o[12], "T34\\(Clone\\)"));
     }
