@@ -83,6 +83,7 @@ public class AR
     {
         var dir = Directory.CreateTempSubdirectory("ar").FullName;
         Application.persistentDataPath = dir;
+        Loading.Server = "http://127.0.0.1:1"; // the scene's status ping goes to a closed local port
         Program.Register();
         Loading.LoadTanKeData();
         Loading.TankLocalDic.Clear();
