@@ -190,15 +190,13 @@ namespace UnityEngine
         public AnimationState this[string clip] => new AnimationState { owner = this, clip = clip };
     }
 
-    /// <summary>Without a controller: the current clip is what the prefab sets, triggers are recorded.</summary>
+    /// <summary>Without a controller: the current clip is what the prefab sets; each trigger is printed.</summary>
     public class Animator : Behaviour
     {
         public float speed = 1;
         public string currentClip = "Stay";
-        internal readonly List<string> triggers = new List<string>();
         public void SetTrigger(string trigger)
         {
-            triggers.Add(trigger);
             Debug.Print($"[trigger] {name}: {trigger}");
         }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) =>

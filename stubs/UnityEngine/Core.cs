@@ -53,7 +53,6 @@ namespace UnityEngine
             if (root) Host.AddRoot(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => m_Active;
         public bool activeInHierarchy => m_Active && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value)

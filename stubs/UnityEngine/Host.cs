@@ -86,7 +86,7 @@ namespace UnityEngine
                     case "click":
                         if (Target(rest) is GameObject g)
                         {
-                            var e = new PointerEventData { position = Input.mousePosition, pointerPress = g };
+                            var e = new PointerEventData();
                             Bubble<IPointerDownHandler>(g, h => h.OnPointerDown(e));
                             Bubble<IPointerUpHandler>(g, h => h.OnPointerUp(e));
                             Bubble<IPointerClickHandler>(g, h => h.OnPointerClick(e));
@@ -95,14 +95,13 @@ namespace UnityEngine
                     case "drag":
                         if (words.Length >= 3 && Target(string.Join(" ", words.Take(words.Length - 2))) is GameObject d)
                         {
-                            var e = new PointerEventData { position = Input.mousePosition, pointerPress = d };
+                            var e = new PointerEventData();
                             Bubble<IPointerDownHandler>(d, h => h.OnPointerDown(e));
                             Send(d, "OnMouseEnter");
                             PacedFrame();
                             Input.mousePosition = new Vector3(F(words[^2]), F(words[^1]));
                             Send(d, "OnMouseDrag");
                             PacedFrame();
-                            e.position = Input.mousePosition;
                             Bubble<IPointerUpHandler>(d, h => h.OnPointerUp(e));
                             Send(d, "OnMouseUp");
                         }

@@ -21,11 +21,7 @@ namespace UnityEngine.Events
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position;
-        public GameObject pointerPress;
-    }
+    public class PointerEventData : BaseEventData { }
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
