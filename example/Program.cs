@@ -20,6 +20,7 @@ public static class Program
         Console.OutputEncoding = System.Text.Encoding.UTF8;
         Application.persistentDataPath = Environment.GetEnvironmentVariable("TANK_DATA") ?? Application.persistentDataPath;
         Loading.Server = Environment.GetEnvironmentVariable("TANK_SERVER") ?? "http://127.0.0.1:8080";
+        UIShowType.DownloadServer = Loading.Server;
         Register();
         Host.Build("MainScene");
         Host.Run(Console.In);

@@ -23,6 +23,9 @@ public class UIShowType : MonoBehaviour
 
     public Dictionary<int, ImageData> Messages = new Dictionary<int, ImageData>();
 
+    // Host of the built-in entry's package; the start can set it.
+    public static string DownloadServer = "http://downloads.example";
+
     private void Awake()
     {
         instance = this;
@@ -81,7 +84,7 @@ public class UIShowType : MonoBehaviour
             id.ID = 5;
             id.ShowText = "身份证背面可以扫描出一个坦克";
             id.texture = Resources.Load<Texture>("FTI7_scaled");
-            id.URL = "http://downloads.example/artanks/uploads/resource/55/titzip.zip";
+            id.URL = DownloadServer + "/artanks/uploads/resource/55/titzip.zip";
 
             CreatMessage(id, true);
             MessagePancelAnim.Play("MessagePancelOut");

@@ -33,7 +33,7 @@ public class Packages
     }
 
     [Fact]
-    public void Download_FromANewsEntry_UnpacksAndUnlocks_CancelFetchesNothing()
+    public void Download_FromANewsEntry_UnpacksAndUnlocks_CancelFetchesNothing_TheBuiltInEntryFetchesTheFT17()
     {
         using var cancel = new App();
         var c = App.Sections(cancel.Run("wait 2", "click Canvas/MessagePancel/Content/2", "click Canvas/SureDownUI/Panel/Cancel", "tree Canvas/SureDownUI", "wait 0.5"));
@@ -50,6 +50,12 @@ public class Packages
         Assert.DoesNotContain("Lock", o[7]);
         Assert.True(System.IO.File.Exists(app.File("ZIP", "T34Path.zip")));
         Assert.Equal("T34\n", System.IO.File.ReadAllText(app.File("AB", "T34Path", "T34.tag")));
+
+        var builtIn = App.Sections(app.Run("wait 1", "click Canvas/StartUI/Menu/MessageButton/Button", "click Canvas/MessagePancel/Content/4",
+            "click Canvas/SureDownUI/Panel/Sure", "wait 1.5", "click Canvas/FilePancel/Content/0/Browse", "wait 0.2", "tree ModelRoot"));
+        Assert.Equal("FT17\n", System.IO.File.ReadAllText(app.File("AB", "FT17Path", "FT17.tag")));
+        Assert.Contains("\n  FT17(Clone) layer 9", builtIn[8]);
+        Assert.DoesNotContain("Exception", string.Concat(builtIn));
     }
 
     [Fact]
