@@ -1,6 +1,6 @@
 // Stand-in for the game's web server, on 127.0.0.1 at the port given: the status, the newest news
-// time, the news newer than a time, uploaded files, and tank packages (the built-in news entry's too) packed on the fly from a
-// folder in the format that Loading.FenZIP reads.
+// time, the news newer than a time, uploaded files, and tank packages (the built-in news entry's
+// too) packed on the fly from a folder in the format that Loading.FenZIP reads.
 using System.Globalization;
 using System.Net;
 using System.Text;
@@ -27,6 +27,7 @@ void Serve(HttpListenerContext ctx)
 {
     string path = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).TrimEnd();
     Console.WriteLine(ctx.Request.HttpMethod + " " + path);
+    if (path == "/artanks/uploads/resource/55/titzip.zip") path = "/artanks/uploads/resource/FT17Path.zip";
     var news = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "news.json"))).AsArray();
     DateTime When(JsonNode item) => DateTime.Parse((string)item["time"], CultureInfo.InvariantCulture);
     byte[] body;
@@ -44,9 +45,9 @@ void Serve(HttpListenerContext ctx)
         });
         body = Encoding.UTF8.GetBytes(new JsonArray(items.ToArray()).ToJsonString());
     }
-    else if (path.StartsWith("/artanks/uploads/") && path.EndsWith("Path.zip") || path == "/artanks/uploads/resource/55/titzip.zip")
+    else if (path.StartsWith("/artanks/uploads/") && path.EndsWith("Path.zip"))
     {
-        var folder = Path.Combine(data, path.EndsWith("titzip.zip") ? "FT17Path" : Path.GetFileNameWithoutExtension(path));
+        var folder = Path.Combine(data, Path.GetFileNameWithoutExtension(path));
         if (!Directory.Exists(folder)) { ctx.Response.StatusCode = 404; return; }
         body = Pack(folder);
     }
