@@ -108,6 +108,7 @@ public static class Program
         e.YinPin = Btn("YinPin", t);
         e.image = Add<Image>("Loading", t);
         e.image.enabled = false;
+        Add<Image>("Fill", e.image.transform).enabled = false;
         e.BackScene = backScene;
         return e.gameObject;
     }

@@ -48,9 +48,10 @@ public class ARTKJieShaoAudio : MonoBehaviour
         // Narration only runs while a scan is active; outside a scan the call returns without
         // touching the index or the audio source.
         if (!HeiBanData.Data.SaoMiao) return;
-        // Restarting always begins at the first segment; any segment coroutine still running is
-        // stopped by the chain below.
+        // Restarting always begins at the first segment with the clip rewound; any segment coroutine
+        // still running is stopped by the chain below.
         num = 0;
+        Audio.Stop();
         Debug.Log("播放语音进入");
         Debug.Log(Audio);
         Debug.Log(Audio.clip);

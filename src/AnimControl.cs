@@ -75,7 +75,10 @@ public class AnimControl : MonoBehaviour
     {
         GameObject 定点音源 = new GameObject("定点3D音源");
         定点音源.transform.position = transform.position;
-        source = 定点音源.GetComponent<AudioSource>();
+        // The tank keeps one engine source, so a later move event reuses it instead of adding another.
+        if (!source)
+            source = 定点音源.GetComponent<AudioSource>();
+        Destroy(定点音源);
         if (!source)
         {
             source = gameObject.AddComponent<AudioSource>();

@@ -10,12 +10,12 @@ public class Area : Graphic
 
     protected override void OnPopulateMesh(VertexHelper vh)
     {
+        vh.Clear();
         if (transform.childCount == 0)
         {
             return;
         }
         Color32 color32 = color;
-        vh.Clear();
         foreach (Transform curvePoint in transform)
         {
             vh.AddVert(curvePoint.localPosition, color32, new UnityEngine.Vector2(0, 0));

@@ -25,10 +25,9 @@ public class FilePancel : MonoBehaviour
     {
         if (AllImage.ContainsKey(Id))
         {
-            // Scroll position is the sibling index divided by the number of entries: index 2 of 10
-            // gives 0.2.
+            // Position 1 is the top, where sibling index 0 is: index 2 of 10 gives 0.8.
             float count = AllImage[Id].GetSiblingIndex();
-            scro.verticalNormalizedPosition = (count / (float)AllImage.Count);
+            scro.verticalNormalizedPosition = 1 - (count / (float)AllImage.Count);
         }
     }
 
@@ -78,10 +77,8 @@ public class FilePancel : MonoBehaviour
             Shili.Add(Deprefab);
         }
         shiliid++;
-        if (!AllImage.ContainsKey(data.Id))
-        {
-            AllImage.Add(data.Id, Deprefab.transform);
-        }
+        // A pooled entry may have shown another tank before, so the Id always points at this one.
+        AllImage[data.Id] = Deprefab.transform;
         // Each entry moves to the top, so the last one filled, a local package, ends up first in
         // the list.
         Deprefab.transform.SetAsFirstSibling();

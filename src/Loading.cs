@@ -227,8 +227,8 @@ public class Loading
                     da.ID = Convert.ToInt32(das[0]);
                     da.IsURL = Convert.ToInt32(das[1]) == 2 ? true : false;
                     da.URL = das[2];
-                    da.ShowText = das[3];
-                    da.ModelID = Convert.ToInt32(das[4]);
+                    da.ShowText = string.Join("\n", das, 3, das.Length - 4);
+                    da.ModelID = Convert.ToInt32(das[das.Length - 1]);
                     if (!da.IsURL && da.URL.Length > 5 && TankDataDic.ContainsKey(da.ModelID))
                     {
                         TankDataDic[da.ModelID].ZIPNameURL = da.URL;
@@ -276,6 +276,7 @@ public class Loading
 
     public static ImageData[] BackThreeMessage()
     {
+        back.Clear();
         if (Data.Count < 3)
         {
             for (int i = 0; i < Data.Count; i++)
@@ -402,8 +403,10 @@ public class Loading
         if (string.IsNullOrEmpty(ww.error))
         {
             File.WriteAllBytes(ZipPath, ww.bytes);
+            UnZip(Next, da, ZipPath, null);
         }
-        UnZip(Next, da, ZipPath, null);
+        else
+            TankManager.instance.GoFind = false;
     }
 
     public static IEnumerator LoadZipFromWWWcc(bool Next)
@@ -428,6 +431,8 @@ public class Loading
         {
             File.WriteAllBytes(ZipPath, ww.bytes);
         }
+        else
+            yield break;
         ZipPath = ZipPath == null ? string.Format("{0}{1}{2}{3},", Application.persistentDataPath, "/ZIP/", "QiuJiEr", "Path.zip") : ZipPath;
         AbPath = string.Format("{0}{1}{2}{3}", Application.persistentDataPath, "/AB/", "QiuJiEr", "Path");
         FenZIP(ZipPath, AbPath);

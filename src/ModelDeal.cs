@@ -286,8 +286,8 @@ public class ModelDeal : AnimControl
     }
     void Audiobo()
     {
-        // The temporary source is never destroyed here; spatialBlend 0 makes it play as 2D even
-        // though it is positioned.
+        // The temporary source is destroyed once its clip has played; spatialBlend 0 makes it play
+        // as 2D even though it is positioned.
         GameObject gameObject = new GameObject("定点3D音源");
         gameObject.transform.position = transform.position;
         var tan = gameObject.AddComponent<AudioSource>();
@@ -295,6 +295,7 @@ public class ModelDeal : AnimControl
         tan.clip = TankManager.instance.XuanzhuanClip;
         tan.spatialBlend = 0;
         tan.Play();
+        Destroy(gameObject, tan.clip.length);
 
     }
 

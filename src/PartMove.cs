@@ -176,8 +176,8 @@ public class PartMove : MonoBehaviour
         transform.localRotation = LocalQua;
         modelDeal.CombinationOne(Pzid);
         transform.gameObject.SetActive(false);
-        // Creates an object just for the assembly sound; spatialBlend 0 plays it as 2D, so the
-        // position has no effect on volume.
+        // Creates an object just for the assembly sound, destroyed once it has played; spatialBlend 0
+        // plays it as 2D, so the position has no effect on volume.
         GameObject d = new GameObject("定点3D音源");
         d.transform.position = this.transform.position;
         var yy = d.AddComponent<AudioSource>();
@@ -185,6 +185,7 @@ public class PartMove : MonoBehaviour
         yy.clip = TankManager.instance.ZuzhuangClip;
         yy.spatialBlend = 0;
         yy.Play();
+        Destroy(d, yy.clip.length);
     }
 
     /// <summary>

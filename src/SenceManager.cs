@@ -33,7 +33,7 @@ public class SenceManager : MonoBehaviour
         if (parentIm != null)
         {
             parentIm.enabled = true;
-            instance.StartCoroutine(instance.StartLoadingScene(SceneName, parentIm.GetComponentInChildren<Image>()));
+            instance.StartCoroutine(instance.StartLoadingScene(SceneName, parentIm.transform.GetChild(0).GetComponent<Image>()));
         }
         else
         {
@@ -66,7 +66,7 @@ public class SenceManager : MonoBehaviour
         {
             image.fillAmount = 0;
             image.enabled = false;
-            image.GetComponentInParent<Image>().enabled = false;
+            image.transform.parent.GetComponent<Image>().enabled = false;
         }
         if (Screen.orientation != ScreenOrientation.Landscape)
             Screen.orientation = ScreenOrientation.Landscape;

@@ -79,8 +79,7 @@ public class TankChange : MonoBehaviour
             SkinnedMeshRenderer rende = gos[i].GetComponent<SkinnedMeshRenderer>();
             if (rende)
             {
-                // Assigning rende.material replaces the first slot only, so with several slots
-                // only the first changes.
+                // Each slot j is swapped through a copy of the materials array.
                 for (int j = 0; j < rende.materials.Length; j++)
                 {
                     if (change)
@@ -98,7 +97,9 @@ public class TankChange : MonoBehaviour
                         ma.SetColor("_RimColor", ColorModel);
 
                         ma.name = name;
-                        rende.material = ma;
+                        Material[] mats = rende.materials;
+                        mats[j] = ma;
+                        rende.materials = mats;
                     }
                     else
                     {
@@ -106,8 +107,9 @@ public class TankChange : MonoBehaviour
 
                         if (Tankemas[id].OldMata.ContainsKey(name))
                         {
-                            rende.material = null;
-                            rende.material = Tankemas[id].OldMata[name];
+                            Material[] mats = rende.materials;
+                            mats[j] = Tankemas[id].OldMata[name];
+                            rende.materials = mats;
                         }
                         
                     }

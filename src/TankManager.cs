@@ -68,9 +68,9 @@ public class TankManager : MonoBehaviour
 
     public void LoadAll()
     {
-        // Rescans when the number of folders under ABPath differs from the known packages, or when
-        // none are known.
-        if (LocalTank.Count != Directory.GetDirectories(ABPath).Length || LocalTank.Count == 0)
+        // Rescans when ABPath is missing, when the number of folders under it differs from the known
+        // packages, or when none are known.
+        if (!Directory.Exists(ABPath) || LocalTank.Count != Directory.GetDirectories(ABPath).Length || LocalTank.Count == 0)
         {
             //判断应该加载部分
             LoadContain(ABPath);
@@ -269,11 +269,11 @@ public class TankManager : MonoBehaviour
                         assetBundle.Unload(false);
                     }
                 }
+                // Divides the target's scale by 4 once, when its model is created.
+                HasModel[modelId].transform.localScale = HasModel[modelId].transform.localScale / 4;
             }
             RightDeal.instance.ThisData = Loading.BackData(modelId);
             HasModel[modelId].transform.GetComponent<Vuforia.DefaultTrackableEventHandler>().OnEnd(creat);
-            // Divides the target's scale by 4 on every call, so repeated calls keep shrinking it.
-            HasModel[modelId].transform.localScale = HasModel[modelId].transform.localScale / 4;
             AllGO[modelId].GetComponent<Parent_Effect>().modelDeal.Start();
             AllGO[modelId].GetComponent<Parent_Effect>().modelDeal.Init();
         }

@@ -48,6 +48,8 @@ public class UIMessage : UI, IPointerClickHandler
 
     public void ClickOpenURL(ImageData imageDat = null)
     {
+        // Called without an entry, it opens this message's own one.
+        imageDat = imageDat ?? imageData;
         // Links of five characters or fewer are not opened; the message panel is shown instead.
         if (imageDat.IsURL)
         {

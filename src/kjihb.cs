@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scaling the matrix by 2 halves the camera-space depth, e.g. an object 6 units in front of the
-/// camera gives DirZ 3.
+/// DirZ is the object's camera-space depth, e.g. an object 6 units in front of the camera gives 6.
 /// </summary>
 public class kjihb : MonoBehaviour
 {
@@ -23,7 +22,7 @@ public class kjihb : MonoBehaviour
     }
     void OnMouseEnter()
     {
-        var DirZcmera = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, Vector3.one * 2);
+        var DirZcmera = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, Vector3.one);
         Vector3 DircmeraSpace = DirZcmera.inverse.MultiplyPoint3x4(transform.position);
         DirZ = DircmeraSpace.z;
     }
@@ -36,9 +35,8 @@ public class kjihb : MonoBehaviour
     private void OnMouseUp()
     {
         Vector3 pos = Input.mousePosition;
-        // Doubling brings the depth back to where it was when the pointer entered, so the object
-        // is placed at that distance on release.
-        pos.z = DirZ*2;
+        // The object is placed at the depth it had when the pointer entered.
+        pos.z = DirZ;
         transform.position = cam.ScreenToWorldPoint(pos);
     }
 }

@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Vuforia;
 using Xunit;
 
@@ -40,23 +41,24 @@ public class AR
         using var app = App.Downloaded("QiuJiEr");
         const string tank = "ImageTarget QiuJiEr/QiuJiEr(Clone)";
         var o = App.Sections(app.Run("click Canvas/StartUI/Menu/ARButton/Button", "wait 1.2", "found QiuJiEr",
-            "click Canvas/EnterPanel/Move/Button", "tree " + tank, "wait 3.5", "click Canvas/EnterPanel/Fire/Button",
+            "click Canvas/EnterPanel/Move/Button", "tree " + tank, "wait 3.5", $"send {tank} AnimSetMove", "click Canvas/EnterPanel/Fire/Button",
             $"send {tank} AnimSetFireShow", "tree " + tank, "wait 3", $"tree {tank}/Bullet",
             $"send {tank} AnimStopMove", $"send {tank} AnimEffectBack", "tree " + tank));
         Assert.Contains("[trigger] QiuJiEr(Clone): Move\n[sound] QiuJiEr(Clone): play start_move\n", o[4]);
         foreach (var effect in new[] { "Exhaust01", "Exhaust", "Road" }) Assert.Contains($"\n  {effect} layer 9\n", o[5]);
         Assert.Contains("[sound] QiuJiEr(Clone): play stay_move (loop)", o[6]);
-        Assert.Contains("[sound] 定点3D音源: play xuanzhuan\n[trigger] QiuJiEr(Clone): Fire00\n", o[7]);
-        Assert.Contains("[time] scale 0.1\n[sound] AudioManager: one-shot fire\n[sound] New Game Object: one-shot fire\n[trigger] Bullet: Fire\n", o[8]);
-        Assert.Contains("\n  Fire layer 9\n", o[9]);
-        Assert.Matches(@"\n  Bullet pos \(0\.00, 0\.00, 0\.0\d\)\n    Shell\n", o[9]);
-        Assert.Contains("进入正常位置\n[time] scale 1\n", o[10]);
-        Assert.Contains("\nBullet\n", o[11]);
-        Assert.DoesNotContain("Shell", o[11]);
-        Assert.Contains("[sound] QiuJiEr(Clone): play stop\n", o[12]);
-        Assert.Contains("[sound] QiuJiEr(Clone): stop\n", o[13]);
-        Assert.DoesNotContain("Road", o[14]);
-        Assert.DoesNotContain("Exhaust01", o[14]);
+        Assert.DoesNotContain("[sound]", o[7]);
+        Assert.Contains("[sound] 定点3D音源: play xuanzhuan\n[trigger] QiuJiEr(Clone): Fire00\n", o[8]);
+        Assert.Contains("[time] scale 0.1\n[sound] AudioManager: one-shot fire\n[sound] New Game Object: one-shot fire\n[trigger] Bullet: Fire\n", o[9]);
+        Assert.Contains("\n  Fire layer 9\n", o[10]);
+        Assert.Matches(@"\n  Bullet pos \(0\.00, 0\.00, 0\.0\d\)\n    Shell\n", o[10]);
+        Assert.Contains("进入正常位置\n[time] scale 1\n", o[11]);
+        Assert.Contains("\nBullet\n", o[12]);
+        Assert.DoesNotContain("Shell", o[12]);
+        Assert.Contains("[sound] QiuJiEr(Clone): play stop\n", o[13]);
+        Assert.Contains("[sound] QiuJiEr(Clone): stop\n", o[14]);
+        Assert.DoesNotContain("Road", o[15]);
+        Assert.DoesNotContain("Exhaust01", o[15]);
     }
 
     [Fact]
@@ -64,12 +66,14 @@ public class AR
     {
         using var app = App.Downloaded("QiuJiEr");
         var o = App.Sections(app.Run("click Canvas/StartUI/Menu/ARButton/Button", "wait 1.2", "found QiuJiEr",
-            "key K", "key G", "key T", "key A", "drag DragCube 1200 540", "tree DragCube"));
+            "key K", "key G", "key T", "key A", "drag DragCube 1200 540", "tree DragCube",
+            "send DragCube OnMouseEnter", "send DragCube OnMouseDrag", "tree DragCube"));
         Assert.Contains("[camera] init CAMERA_DEFAULT\n[camera] started\n", o[4]);
         Assert.Contains("[camera] stopped\n[camera] deinit\n", o[5]);
         Assert.Contains("[time] scale 0.2\n", o[6]);
         Assert.Contains("[sound] New Game Object: one-shot fire\n[trigger] Bullet: Fire\n", o[7]);
         Assert.Contains("\nDragCube pos (2.57, 0.00, 0.00)\n", o[9]);
+        Assert.Contains("\nDragCube pos (2.57, 0.00, 0.00)\n", o[12]);
     }
 
     // ---- rules ----
@@ -139,6 +143,16 @@ public class AR
         unknown.ModelId = 99;
         Assert.Contains("数据有误", App.Printed(unknown.ValidationModel));
         Assert.False(tm.HasModel.ContainsKey(99) || SureDownUI.instance.SurePancel.activeSelf);
+        tm.CreatSet(2);
+        Assert.Equal(new Vector3(0.25f, 0.25f, 0.25f), qiu.transform.localScale);
+
+        var bar = EnterPanel.instance.image;
+        var fill = bar.transform.GetChild(0).GetComponent<Image>();
+        Host.Execute("click Canvas/EnterPanel/Back");
+        for (int i = 0; i < 6; i++) Host.Frame();
+        Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, bar.fillAmount);
+        Assert.InRange(fill.fillAmount, 0.5f, 0.95f);
         Loading.TankLocalDic.Clear();
         HeiBanData.Data.SaoMiao = false;
     }

@@ -57,7 +57,7 @@ public class Assembly
         Assert.Contains(black, o[10]);
         Assert.Contains(black, o[11]);
         Assert.Contains("[sound] Audio: play jieshao\n", o[12]);
-        Assert.DoesNotContain("[sound]", o[14]);
+        Assert.Matches(@"\[sound\] Audio: stop\n(.*\n)*\[sound\] Audio: play jieshao\n", o[14]);
         Assert.Contains(black, o[16]);
     }
 
@@ -112,6 +112,15 @@ public class Assembly
         Assert.Equal(0, deal.CombinationCount);
         Assert.True(EnterPanel.instance.MoveButon.interactable);
         Assert.True(EnterPanel.instance.Huangzhuang.gameObject.activeSelf);
+
+        var change = deal.GetComponent<TankChange>();
+        var skin = change.Tankemas[0].Mata[0].GetComponent<SkinnedMeshRenderer>();
+        skin.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = "hull" }, new Material(Shader.Find("Standard")) { name = "track" } };
+        change.Change(0, true);
+        Assert.All(skin.materials, m => Assert.Equal("UNewShader/Custom Standard COD Tank", m.shader.name));
+        change.Change(0, false);
+        Assert.Equal(new[] { "hull", "track" }, skin.materials.Select(m => m.name.Split(' ')[0]));
+        Assert.All(skin.materials, m => Assert.Equal("Standard", m.shader.name));
         Loading.TankLocalDic.Clear();
         HeiBanData.Data.SaoMiao = false;
     }

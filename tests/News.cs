@@ -57,15 +57,25 @@ public class News
 
         Directory.CreateDirectory(Path.Combine(dir, "News", "0"));
         Directory.CreateDirectory(Path.Combine(dir, "News", "1"));
+        Directory.CreateDirectory(Path.Combine(dir, "News", "2"));
         System.IO.File.WriteAllLines(Path.Combine(dir, "News", "0", "text.txt"), new[] { "7", "0", "http://host/QiuJiErPath.zip", "丘吉尔", "2" });
         System.IO.File.WriteAllLines(Path.Combine(dir, "News", "1", "text.txt"), new[] { "8", "2", "http://host/page", "网页", "1" });
+        System.IO.File.WriteAllLines(Path.Combine(dir, "News", "2", "text.txt"), new[] { "9", "0", "http://host/M1A1Path.zip", "第一行\n第二行", "3" });
         Loading.LoadTanKeData();
         Loading.TankDataDic[1].ZIPNameURL = null;
         Loading.Data.Clear();
         for (var e = Loading.LoadingLocal(); e.MoveNext();) { }
-        Assert.Equal(2, Loading.Data.Count);
+        Assert.Equal(3, Loading.Data.Count);
         Assert.Equal("http://host/QiuJiErPath.zip", Loading.TankDataDic[2].ZIPNameURL);
         Assert.Null(Loading.TankDataDic[1].ZIPNameURL);
+        var twoLines = Loading.Data.Single(d => d.ID == 9);
+        Assert.Equal(("第一行\n第二行", 3), (twoLines.ShowText, twoLines.ModelID));
+        Loading.BackThreeMessage();
+        Assert.Equal(3, Loading.BackThreeMessage().Length);
         Loading.Data.Clear();
+
+        var entry = new GameObject("MessageEntry", typeof(RectTransform)).AddComponent<UIMessage>();
+        entry.imageData = new ImageData { IsURL = true, URL = "http://host/page" };
+        Assert.Contains("[url] http://host/page", App.Printed(() => entry.ClickOpenURL()));
     }
 }

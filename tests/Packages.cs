@@ -40,6 +40,11 @@ public class Packages
         Assert.DoesNotContain("Panel", c[4]);
         Assert.False(Directory.Exists(cancel.File("ZIP")) || Directory.Exists(cancel.File("AB", "T34Path")));
 
+        using var failed = new App(withServer: false);
+        var f = failed.Run("wait 1", "click Canvas/StartUI/Menu/MessageButton/Button", "click Canvas/MessagePancel/Content/0", "click Canvas/SureDownUI/Panel/Sure", "wait 1");
+        Assert.DoesNotContain("FileMessageOut", f);
+        Assert.False(Directory.Exists(failed.File("AB", "FT17Path")));
+
         using var app = new App();
         var o = App.Sections(app.Run("wait 2", "click Canvas/MessagePancel/Content/2", "tree Canvas/SureDownUI", "click Canvas/SureDownUI/Panel/Sure",
             "tree Canvas/LoadingProgress", "wait 1.5", "tree Canvas/FilePancel/Content/0"));
@@ -212,11 +217,17 @@ public class Packages
         tm.LoadAll();
         Assert.Equal(new[] { 1, 2, 3 }, tm.LocalTank.Keys.OrderBy(k => k));
         Assert.Equal(8, files.FileParent.childCount);
+        Assert.All(files.AllImage, e => Assert.Equal(e.Key, e.Value.GetComponent<UIFile>().MyData.Id));
+        files.scro = files.gameObject.AddComponent<ScrollRect>();
+        files.TurnScroll(files.FileParent.GetChild(0).GetComponent<UIFile>().MyData.Id);
+        Assert.Equal(1, files.scro.verticalNormalizedPosition);
 
         Loading.DeleteDir(Loading.BackData(2));
         Assert.False(tm.LocalTank.ContainsKey(2) || Loading.TankLocalDic.ContainsKey(2) || files.AllImage.ContainsKey(2));
         Assert.False(Directory.Exists(Path.Combine(dir, "AB", "QiuJiErPath")));
         Assert.True(Directory.Exists(Path.Combine(dir, "AB", "M1A1Path")));
+        Directory.Delete(Path.Combine(dir, "AB"), true);
+        tm.LoadAll();
         Loading.TankLocalDic.Clear();
     }
 }

@@ -95,7 +95,12 @@ namespace UnityEngine
             get => m_Materials.Length == 0 ? null : Instance(0);
             set { if (m_Materials.Length == 0) sharedMaterials = new Material[1]; m_Materials[0] = value; instanced[0] = true; }
         }
-        public Material[] materials => Enumerable.Range(0, m_Materials.Length).Select(Instance).ToArray();
+        /// <summary>Reading gives this renderer's own copies; setting makes the given materials its own.</summary>
+        public Material[] materials
+        {
+            get => Enumerable.Range(0, m_Materials.Length).Select(Instance).ToArray();
+            set { sharedMaterials = value; instanced = Enumerable.Repeat(true, value.Length).ToArray(); }
+        }
         Material Instance(int i)
         {
             if (instanced.Length != m_Materials.Length) instanced = new bool[m_Materials.Length];

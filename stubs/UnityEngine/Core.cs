@@ -28,6 +28,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Host.Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Host.Instantiate(original, parent);
         public static void Destroy(Object obj) => Host.Destroy(obj);
+        public static void Destroy(Object obj, float t) => Host.Destroy(obj, t);
         public static void DontDestroyOnLoad(Object obj) => Host.Keep(obj);
     }
 

@@ -28,6 +28,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> toDestroy = new List<Object>();
+        static readonly List<(Object o, float at)> timed = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static (string name, AsyncOperation op, int frames)? loading;
         static readonly Stopwatch clock = Stopwatch.StartNew();
@@ -228,6 +229,7 @@ namespace UnityEngine
             endOfFrame = false;
             foreach (var gr in All<Graphic>().Where(x => x.dirty && x.enabled).ToList())
                 try { gr.Rebuild(); } catch (Exception e) { Debug.LogException(e); }
+            foreach (var d in timed.Where(d => d.at <= Time.time).ToList()) { timed.Remove(d); Destroy(d.o); }
             foreach (var o in toDestroy.ToList()) DestroyNow(o);
             toDestroy.Clear();
             if (loading is var (name, op, frames))
@@ -314,6 +316,8 @@ namespace UnityEngine
         }
 
         internal static void Destroy(Object o) { if (o != null && !toDestroy.Contains(o)) toDestroy.Add(o); }
+        /// <summary>Destroys the object once t seconds of game time have passed.</summary>
+        internal static void Destroy(Object o, float t) => timed.Add((o, Time.time + t));
 
         static void DestroyNow(Object o)
         {
