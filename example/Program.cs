@@ -234,7 +234,7 @@ public static class Program
         cam.gameObject.AddComponent<test>();
         var cube = Go("DragCube", null, false);
         cube.AddComponent<BoxCollider>();
-        cube.AddComponent<kjihb>().cam = cam;
+        cube.AddComponent<DragObject>().cam = cam;
         cube.transform.localPosition = new Vector3(3, 0, 0);
         Go("SenceManager", null, false).AddComponent<SenceManager>();
         var tm = Go("TankManager", null, false).AddComponent<TankManager>();

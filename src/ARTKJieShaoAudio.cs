@@ -33,7 +33,7 @@ public class ARTKJieShaoAudio : MonoBehaviour
     /// </summary>
     public AudioSource Audio;
     int num = 0;
-    Coroutine Quaaas = null;
+    Coroutine segmentCoroutine = null;
 
     private void Start()
     {
@@ -56,11 +56,11 @@ public class ARTKJieShaoAudio : MonoBehaviour
         Debug.Log(Audio);
         Debug.Log(Audio.clip);
         Debug.Log(Audio.volume);
-        Audiopppp();
+        PlaySegment();
 
     }
 
-    private void Audiopppp()
+    private void PlaySegment()
     {
         // The chain ends when the index passes the last segment, so an empty list plays nothing
         // and starts no coroutine.
@@ -68,11 +68,11 @@ public class ARTKJieShaoAudio : MonoBehaviour
         {
             // Only one segment coroutine is tracked at a time; stopping the old one keeps two
             // chains from advancing the index together.
-            if (Quaaas!=null)
+            if (segmentCoroutine!=null)
             {
-                StopCoroutine(Quaaas);
+                StopCoroutine(segmentCoroutine);
             }
-           Quaaas = StartCoroutine(Yinyue(AuidoTingduns[num]));
+           segmentCoroutine = StartCoroutine(Yinyue(AuidoTingduns[num]));
         }
     }
 
@@ -104,7 +104,7 @@ public class ARTKJieShaoAudio : MonoBehaviour
         // Advancing and recursing here chains the segments; the recursion replaces the tracked
         // coroutine with the next one.
         num++;
-        Audiopppp();
+        PlaySegment();
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ public class Bullet : MonoBehaviour
     private Animation animation;
     public List<GameObject> ALList = new List<GameObject>();
     private bool Finish = true;
-    private float self = 0.01f;
+    private float speedFactor = 0.01f;
     public Renderer[] Other;
     public ModelDeal ModelDeal;
 
@@ -47,7 +47,7 @@ public class Bullet : MonoBehaviour
         {
             // The step scales with the root's local scale, so the shell covers the same distance
             // relative to the model however large the user has pinched it.
-            transform.Translate(transform.forward * TankManager.instance.Speed * self*transform.root.localScale.x, Space.World);
+            transform.Translate(transform.forward * TankManager.instance.Speed * speedFactor*transform.root.localScale.x, Space.World);
 
         }
 
@@ -99,7 +99,7 @@ public class Bullet : MonoBehaviour
         a.transform.position = this.gameObject.transform.position;
         // The temporary object only positions the sound at the muzzle.
         AudioManager.Instance.Play(a,TankManager.instance.FireClip,1,100,true);
-        self = 0.01f;
+        speedFactor = 0.01f;
         Finish = false;
 
         worldPos = transform.position;

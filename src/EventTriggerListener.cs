@@ -33,10 +33,10 @@ public class EventTriggerListener : EventTrigger
     /// </summary>
     public static void Rem(GameObject go)
     {
-        EventTriggerListener List = go.GetComponent<EventTriggerListener>();
-        if (List)
+        EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+        if (listener)
         {
-            Destroy(List);
+            Destroy(listener);
         }
     }
 

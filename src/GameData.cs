@@ -6,10 +6,10 @@ public class GameData : MonoBehaviour {
     /// <summary>
     /// Filled by Start of whichever GameData runs last.
     /// </summary>
-    public static Text aaaa;
+    public static Text text;
     // Use this for initialization
     void Start () {
-        aaaa = this.gameObject.GetComponent<Text>();
+        text = this.gameObject.GetComponent<Text>();
 	}
 
 }

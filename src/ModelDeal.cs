@@ -56,10 +56,10 @@ public class ModelDeal : AnimControl
     }
     public void Init()
     {
-        OnEnable1();
+        InitState();
     }
 
-    void OnEnable1()
+    void InitState()
     {
         // Registers this model as the panel's current target every time it initialises.
         EnterPanel.instance.Target = this;
@@ -288,14 +288,14 @@ public class ModelDeal : AnimControl
     {
         // The temporary source is destroyed once its clip has played; spatialBlend 0 makes it play
         // as 2D even though it is positioned.
-        GameObject gameObject = new GameObject("定点3D音源");
-        gameObject.transform.position = transform.position;
-        var tan = gameObject.AddComponent<AudioSource>();
+        GameObject soundObject = new GameObject("定点3D音源");
+        soundObject.transform.position = transform.position;
+        var tan = soundObject.AddComponent<AudioSource>();
         tan.loop = false;
         tan.clip = TankManager.instance.XuanzhuanClip;
         tan.spatialBlend = 0;
         tan.Play();
-        Destroy(gameObject, tan.clip.length);
+        Destroy(soundObject, tan.clip.length);
 
     }
 

@@ -259,7 +259,7 @@ public class Parent_Effect : MonoBehaviour
         {
             transform.Rotate(0, -60f*Time.deltaTime, 0);
         }
-        Move1();
+        Move();
         Rotate();
         BigSamll();
     }
@@ -288,7 +288,7 @@ public class Parent_Effect : MonoBehaviour
     private bool anxia = false;
     private Vector3 TouchPosition;
 
-    private void Move1()
+    private void Move()
     {
         if (Input.touchCount > 0)
         {
@@ -299,7 +299,7 @@ public class Parent_Effect : MonoBehaviour
                 // touch.
                 TouchPosition = Input.mousePosition;
             }
-            CheckDir1();
+            CheckDir();
         }
 
         if (Input.touchCount <= 0)
@@ -311,7 +311,7 @@ public class Parent_Effect : MonoBehaviour
 
 
     private SlideDir dir;
-    SlideDir CheckDir1()
+    SlideDir CheckDir()
     {
         Vector2 b = Input.mousePosition - TouchPosition;
         // A horizontal drag under 100 pixels counts as no swipe; beyond that its sign sets the

@@ -102,8 +102,8 @@ public class PartMove : MonoBehaviour
         Follow = false;
          // Camera pose as a matrix; its inverse puts the part in camera space, where z is the
          // depth kept while dragging.
-         Matrix4x4 trranMatrix = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, Vector3.one);
-        var _screenPoint = trranMatrix.inverse.MultiplyPoint3x4(transform.position);
+         Matrix4x4 cameraMatrix = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, Vector3.one);
+        var _screenPoint = cameraMatrix.inverse.MultiplyPoint3x4(transform.position);
         DisZ = _screenPoint.z;
     }
 
@@ -206,10 +206,10 @@ public class PartMove : MonoBehaviour
                 fileView = sd;
                 height = Screen.height * localScreenScal.y;
                 width = Screen.width * localScreenScal.x;
-                Matrix4x4 trranMatrix = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, Vector3.one);
+                Matrix4x4 cameraMatrix = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, Vector3.one);
                 Vector3 kk = transform.position;
                 kk.z = 10;
-                var _screenPoint = trranMatrix.inverse.MultiplyPoint3x4(kk);
+                var _screenPoint = cameraMatrix.inverse.MultiplyPoint3x4(kk);
                 DisZ = _screenPoint.z;
             }
             var pos = cam.ScreenToWorldPoint(new Vector3(width, height, DisZ));

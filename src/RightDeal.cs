@@ -37,7 +37,7 @@ public class RightDeal : MonoBehaviour
     /// 这个按钮之前显示的图片组件
     /// </summary>
     Image ButtomImage;
-    Data dattt;
+    Data thisData;
     /// <summary>
     /// 按钮存储的父类物体
     /// </summary>
@@ -61,13 +61,13 @@ public class RightDeal : MonoBehaviour
     {
         get
         {
-            return dattt;
+            return thisData;
         }
         // Setting the current tank restyles its list entry if one exists, and clears the
         // right-hand choice if it was this same tank.
         set
         {
-            dattt = value;
+            thisData = value;
             if (DataList.ContainsKey(value.Id))
             {
                 DataList[value.Id].HideImage.enabled = false;
@@ -117,9 +117,9 @@ public class RightDeal : MonoBehaviour
     /// </summary>
     public void CurrentIdTurn()
     {
-        DataList[dattt.Id].HideImage.enabled = true;
-        DataList[dattt.Id].NameText.color = SelfColor;
-        DataList[dattt.Id].line.effectColor = SelfBian;
+        DataList[thisData.Id].HideImage.enabled = true;
+        DataList[thisData.Id].NameText.color = SelfColor;
+        DataList[thisData.Id].line.effectColor = SelfBian;
     }
     /// <summary>
     /// 按压这个按钮控制物体出现/消失
@@ -170,7 +170,7 @@ public class RightDeal : MonoBehaviour
 
             DataList.Add(item.Key, im);
 
-            if (dattt)
+            if (thisData)
             {
                 if (item.Value.Id == ThisData.Id)
                 {

@@ -27,7 +27,7 @@ public class UIFile : MonoBehaviour
 
     public void Start()
     {
-        DelectButton.onClick.AddListener(ShowVirtualScene);
+        DelectButton.onClick.AddListener(ShowDeletePanel);
         BrowseButton.onClick.AddListener(BrowseClick);
     }
 
@@ -107,7 +107,7 @@ public class UIFile : MonoBehaviour
     /// Hands this entry to the delete panel before showing it, so the panel knows which entry it
     /// acts on.
     /// </summary>
-    private void ShowVirtualScene()
+    private void ShowDeletePanel()
     {
         if (DeletePancel)
         {

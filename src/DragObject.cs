@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// DirZ is the object's camera-space depth, e.g. an object 6 units in front of the camera gives 6.
 /// </summary>
-public class kjihb : MonoBehaviour
+public class DragObject : MonoBehaviour
 {
     public Camera cam;
     public string a;
@@ -22,9 +22,9 @@ public class kjihb : MonoBehaviour
     }
     void OnMouseEnter()
     {
-        var DirZcmera = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, Vector3.one);
-        Vector3 DircmeraSpace = DirZcmera.inverse.MultiplyPoint3x4(transform.position);
-        DirZ = DircmeraSpace.z;
+        var cameraMatrix = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, Vector3.one);
+        Vector3 cameraSpace = cameraMatrix.inverse.MultiplyPoint3x4(transform.position);
+        DirZ = cameraSpace.z;
     }
     private void OnMouseDrag()
     {
