@@ -118,72 +118,72 @@ public class ARTKJieShaoAudio : MonoBehaviour
         {
             // Reading .material gives each renderer its own material instance, so only these parts
             // glow, not every object sharing the asset.
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
 
     }
@@ -196,72 +196,72 @@ public class ARTKJieShaoAudio : MonoBehaviour
         // Same 14-step blink as the MeshRenderer version, applied to skinned parts.
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(1, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.red);
         }
         yield return new WaitForSecondsRealtime(0.2f);
         foreach (var item in meshRenderer)
         {
-            item.material.SetColor("_EmissionColor", new Color(0, 0, 0, 1));
+            item.material.SetColor("_EmissionColor", Color.black);
         }
 
     }

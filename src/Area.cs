@@ -18,7 +18,7 @@ public class Area : Graphic
         Color32 color32 = color;
         foreach (Transform curvePoint in transform)
         {
-            vh.AddVert(curvePoint.localPosition, color32, new UnityEngine.Vector2(0, 0));
+            vh.AddVert(curvePoint.localPosition, color32, Vector2.zero);
         }
         // Only the first three children form the triangle, so at least three children are needed.
         // Any extra children add vertices that are never used.

@@ -27,7 +27,7 @@ public class FilePancel : MonoBehaviour
         {
             // Position 1 is the top, where sibling index 0 is: index 2 of 10 gives 0.8.
             float count = AllImage[Id].GetSiblingIndex();
-            scro.verticalNormalizedPosition = 1 - (count / (float)AllImage.Count);
+            scro.verticalNormalizedPosition = 1 - (count / AllImage.Count);
         }
     }
 

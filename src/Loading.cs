@@ -167,7 +167,7 @@ public class Loading
             {
                 ImageData ImageD = new ImageData();
                 ImageD.ID = Convert.ToInt32(jd[i]["ID"].ToString());
-                ImageD.IsURL = jd[i]["IsURL"].ToString() == "2" ? true : false;
+                ImageD.IsURL = jd[i]["IsURL"].ToString() == "2";
                 JsonData da = jd[i]["URL"];
                 if (da != null)
                     ImageD.URL = jd[i]["URL"].ToString();
@@ -177,8 +177,7 @@ public class Loading
                 ImageD.ModelID = Convert.ToInt32(jd[i]["rid"].ToString());
                 WWW www = new WWW(jd[i]["texture"].ToString());
                 yield return www;
-                Texture tt = www.texture;
-                ImageD.texture = tt;
+                ImageD.texture = www.texture;
                 if (!WData.Contains(ImageD))
                     WData.Add(ImageD);
                 Debug.Log(WData.Count + "             网络数据个数");
@@ -225,7 +224,7 @@ public class Loading
                 {
                     string[] das = File.ReadAllLines(text);
                     da.ID = Convert.ToInt32(das[0]);
-                    da.IsURL = Convert.ToInt32(das[1]) == 2 ? true : false;
+                    da.IsURL = Convert.ToInt32(das[1]) == 2;
                     da.URL = das[2];
                     da.ShowText = string.Join("\n", das, 3, das.Length - 4);
                     da.ModelID = Convert.ToInt32(das[das.Length - 1]);
@@ -361,7 +360,6 @@ public class Loading
                 Data iD = BackData(BackName(tstr[i]));
                 if (!TankLocalDic.ContainsKey(iD.Id))
                 {
-                    string[] ss = Directory.GetFiles(tstr[i]);
                     TankLocalDic.Add(iD.Id, iD);
                     TankManager.instance.LocalTank.Add(iD.Id, iD);
                 }
@@ -502,7 +500,7 @@ public class Loading
     private static void BackByte(byte[] Allb, string Path)
     {
         partCount++;
-        LoadingProgress.instance.ShowPro((string.Format("{0}{1}", "处理一部分...：", partCount)));
+        LoadingProgress.instance.ShowPro(string.Format("{0}{1}", "处理一部分...：", partCount));
         int NumSize = 4; //存储长度的数组的长度
         int FileSize = BitConverter.ToInt32(BackByte(Allb, 0, NumSize), 0); //文件名长度
         //分开文件

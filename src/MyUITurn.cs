@@ -24,8 +24,7 @@ public class MyUITurn : MonoBehaviour {
 
         if (StartUI != null)
         {
-            // Equivalent to SetActive(!show).
-            StartUI.SetActive(show == true ? false : true);
+            StartUI.SetActive(!show);
         }
     }
     public GameObject StartUI;

@@ -117,8 +117,7 @@ public class PartMove : MonoBehaviour
             // Holding the depth from OnMouseEnter makes the part slide in a plane facing the
             // camera instead of jumping toward the near plane.
             mousePos.z = DisZ;
-                   var worldPos = cam.ScreenToWorldPoint(mousePos);
-            transform.position = worldPos;
+            transform.position = cam.ScreenToWorldPoint(mousePos);
     }
 
     //鼠标抬起

@@ -161,7 +161,7 @@ public class RightDeal : MonoBehaviour
         foreach (var item in AllDic)
         {
             //存储左侧按钮的图片资源
-            GameObject go = Instantiate<GameObject>(DataPrefab, DataParent);
+            GameObject go = Instantiate(DataPrefab, DataParent);
             TankDataImage im = go.GetComponent<TankDataImage>();
             //留出来以后关联碰到的图片的Id  用来存储数据
             im.SelfDataId = item.Value.Id;
@@ -237,7 +237,7 @@ public class RightDeal : MonoBehaviour
         RightFireText.text = string.Empty;
         RightDefenseText.text = string.Empty;
 
-        SetLengthData.instance.SetRight(new Vector3(0,0,0));
+        SetLengthData.instance.SetRight(Vector3.zero);
     }
 
     public void AllRightTextTurn(TankDataImage Id)

@@ -143,7 +143,7 @@ public class TankManager : MonoBehaviour
                             // Puts the whole instantiated hierarchy on layer 9, children included.
                             item.gameObject.layer = 9;
                         }
-                        ResetShader((GameObject)t[j]);
+                        ResetShader(t[j]);
                         modelDeal = TK.GetComponent<Parent_Effect>().modelDeal;
                         modelDeal.ModelData = da;
                         modelDeal.cam = cam;
@@ -152,7 +152,7 @@ public class TankManager : MonoBehaviour
                         AllGO.Add(da.Id, TK);
                         TK.transform.localPosition = Vector3.zero;
                         TK.transform.localScale = Vector3.one;
-                        TK.transform.localRotation = new Quaternion(0, 0, 0, 1);
+                        TK.transform.localRotation = Quaternion.identity;
                     }
                     // Unload(false) frees the bundle but keeps the instantiated objects and their
                     // assets.

@@ -53,10 +53,9 @@ public class UIMessage : UI, IPointerClickHandler
         // Links of five characters or fewer are not opened; the message panel is shown instead.
         if (imageDat.IsURL)
         {
-            string aa = imageDat.URL;
-            if (aa.Length > 5)
+            if (imageDat.URL.Length > 5)
             {
-                Application.OpenURL(aa);
+                Application.OpenURL(imageDat.URL);
             }
             else
                 UIShowType.instance.MessageShow(true);
